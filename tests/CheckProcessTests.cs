@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using Xunit;
 
 using VDAAssistant.Backend.Global;
@@ -12,14 +11,11 @@ namespace VDAAssistant.Tests
 {
     public class CheckProcessTests : IDisposable
     {
-        private readonly TcpListener controller = Vda.Listen(0);
-        private readonly TcpListener sessionPort = Vda.Listen(Constant.SessionPort);
+        private readonly Vda vda = new Vda();
 
         public void Dispose()
         {
-            controller.Stop();
-            sessionPort.Stop();
-            Vda.Remove();
+            vda.Dispose();
         }
 
         private static RegistrationCheckProcess Check(bool cancel = false)
@@ -35,7 +31,6 @@ namespace VDAAssistant.Tests
         [Fact]
         public void ReachableVdaWithoutReliabilityPortWarns()
         {
-            Vda.Seed("localhost", Vda.PortOf(controller));
             RegistrationCheckProcess process = Check();
             Assert.Equal(CheckStatus.Warning, process.Result);
             Assert.Equal(4, process.FinishCheckStepsCount);
@@ -71,7 +66,6 @@ namespace VDAAssistant.Tests
         [Fact]
         public void CancelledBeforeFirstStepEndsInCancel()
         {
-            Vda.Seed("localhost", Vda.PortOf(controller));
             RegistrationCheckProcess process = Check(true);
             Assert.Equal(CheckStatus.Cancel, process.Result);
             Assert.Empty(process.FinishedCheckSteps);

@@ -11,10 +11,26 @@ using VDAAssistant.CommonInterface;
 namespace VDAAssistant.Tests
 {
     /// <summary>
-    /// Seeds this machine as a VDA: its registry values and listeners on its ports.
+    /// Seeds this machine as a VDA whose controller and session port listen and whose session
+    /// reliability port is closed; Dispose takes it away.
     /// </summary>
-    internal static class Vda
+    internal sealed class Vda : IDisposable
     {
+        private readonly TcpListener controller = Listen(0);
+        private readonly TcpListener sessionPort = Listen(Constant.SessionPort);
+
+        public Vda()
+        {
+            Seed("localhost", PortOf(controller));
+        }
+
+        public void Dispose()
+        {
+            controller.Stop();
+            sessionPort.Stop();
+            Remove();
+        }
+
         public static void Seed(string controllers, int controllerPort)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Constant.VDARegistryKey))
