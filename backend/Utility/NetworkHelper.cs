@@ -1,5 +1,7 @@
 using System;
+using System.Net;
 
+using VDAAssistant.Backend.Global;
 using VDAAssistant.CommonInterface;
 
 namespace VDAAssistant.Backend.Utility
@@ -10,19 +12,71 @@ namespace VDAAssistant.Backend.Utility
     public static class NetworkHelper
     {
         #region Methods
+        /// <summary>
+        /// "" when the remote VDA name is empty, a host name or an IPv4 address; else a message.
+        /// </summary>
         public static string CheckMachineFormat()
         {
-            throw new NotImplementedException();
+            string name = Variable.RemoteVDAName;
+            if (string.IsNullOrEmpty(name) || Uri.CheckHostName(name) == UriHostNameType.Dns || Uri.CheckHostName(name) == UriHostNameType.IPv4)
+            {
+                return string.Empty;
+            }
+            return ResourceHelper.TranslateMessage("Input_BadFormat", name);
         }
 
+        /// <summary>
+        /// Whether the remote input is complete: name, user and password filled in, and the name
+        /// well formed.
+        /// </summary>
         public static bool IsCheckButtonEnabled()
         {
-            throw new NotImplementedException();
+            return !string.IsNullOrEmpty(Variable.RemoteVDAName) && !string.IsNullOrEmpty(Variable.RemoteUserName)
+                && !string.IsNullOrEmpty(Variable.InputPassword) && CheckMachineFormat().Length == 0;
         }
 
+        /// <summary>
+        /// The first fault of the remote input, the name not found in DNS last; "" when there is
+        /// none.
+        /// </summary>
         public static string RemoteInputCheckUI()
         {
-            throw new NotImplementedException();
+            if (string.IsNullOrEmpty(Variable.RemoteVDAName))
+            {
+                return ResourceHelper.TranslateMessage("Input_NoName");
+            }
+            if (CheckMachineFormat().Length > 0)
+            {
+                return CheckMachineFormat();
+            }
+            if (string.IsNullOrEmpty(Variable.RemoteUserName))
+            {
+                return ResourceHelper.TranslateMessage("Input_NoUser");
+            }
+            if (string.IsNullOrEmpty(Variable.RemotePassword))
+            {
+                return ResourceHelper.TranslateMessage("Input_NoPassword");
+            }
+            if (!IsNameResolved(Variable.RemoteVDAName))
+            {
+                return ResourceHelper.TranslateMessage("Input_NotFound", Variable.RemoteVDAName);
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Whether the name resolves in DNS.
+        /// </summary>
+        public static bool IsNameResolved(string name)
+        {
+            try
+            {
+                return Dns.GetHostAddresses(name).Length > 0;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public static UploadStatus UploadLogToCIS()

@@ -1,3 +1,5 @@
+using System;
+
 using VDAAssistant.Backend.Utility;
 using VDAAssistant.CommonInterface;
 
@@ -15,6 +17,24 @@ namespace VDAAssistant.Backend.WorkFlow
             StepNumber = stepNumber;
             Name = ResourceHelper.TranslateMessage("Step" + stepNumber + "_Name");
             Description = ResourceHelper.TranslateMessage("Step" + stepNumber + "_Description");
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// The finished step that a result log line stands for, or null when the line is none.
+        /// </summary>
+        public static CheckStep Parse(string line)
+        {
+            string[] fields = line.Split('\t');
+            int stepNumber;
+            CheckStatus result;
+            if (fields.Length != 5 || (fields[0] != RegistrationCheckProcess.RegistrationGroup && fields[0] != RegistrationCheckProcess.SessionGroup)
+                || !int.TryParse(fields[1], out stepNumber) || !Enum.TryParse(fields[3], out result))
+            {
+                return null;
+            }
+            return new CheckStep(fields[0], stepNumber) { Result = result, Message = fields[4], IsFinished = true };
         }
         #endregion
 

@@ -7,6 +7,7 @@ using System.Threading;
 using Microsoft.Win32;
 
 using VDAAssistant.Backend.Global;
+using VDAAssistant.Backend.Remote;
 using VDAAssistant.Backend.Utility;
 using VDAAssistant.CommonInterface;
 
@@ -59,9 +60,12 @@ namespace VDAAssistant.Backend.WorkFlow
             new Thread(Run) { IsBackground = true }.Start();
         }
 
+        /// <summary>
+        /// Starts the check of Variable.RemoteVDAName on a background thread.
+        /// </summary>
         public void StartRemoteCheck()
         {
-            throw new NotImplementedException();
+            new Thread(() => RemoteRunHelper.Run(this)) { IsBackground = true }.Start();
         }
 
         /// <summary>
