@@ -67,8 +67,9 @@ namespace VDAAssistant.Tests
         public static int ClosedPort()
         {
             TcpListener listener = Listen(0);
+            int port = PortOf(listener);
             listener.Stop();
-            return PortOf(listener);
+            return port;
         }
 
         /// <summary>
