@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Net;
 
 using VDAAssistant.Backend.Global;
+using VDAAssistant.Backend.LogFile;
 using VDAAssistant.CommonInterface;
 
 namespace VDAAssistant.Backend.Utility
@@ -79,9 +81,25 @@ namespace VDAAssistant.Backend.Utility
             }
         }
 
+        /// <summary>
+        /// Posts the result log to Settings.xml's InsightServiceUrl. Failure, logged, when the
+        /// file is missing or the service refuses it.
+        /// </summary>
         public static UploadStatus UploadLogToCIS()
         {
-            throw new NotImplementedException();
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    client.UploadData(XMLHelper.Run(XMLHelper.GetNodeText, "InsightServiceUrl", string.Empty), File.ReadAllBytes(Constant.UploadCISLogPath));
+                }
+                return UploadStatus.Success;
+            }
+            catch (Exception ex)
+            {
+                FileLog.Instance.Error(ResourceHelper.TranslateMessage("Hint_Exception", ex.Message));
+                return UploadStatus.Failure;
+            }
         }
         #endregion
     }
