@@ -12,12 +12,13 @@ namespace VDAAssistant.Tests
 {
     public class RemoteCheckTests
     {
-        private static RegistrationCheckProcess CheckRemote(string vda)
+        private static RegistrationCheckProcess CheckRemote(string vda, bool cancel = false)
         {
             Variable.RemoteVDAName = vda;
             Variable.RemoteUserName = "admin";
             Variable.RemotePassword = "secret";
             var process = new RegistrationCheckProcess();
+            process.CancelFlag = cancel;
             process.StartRemoteCheck();
             Vda.WaitFor(process);
             return process;
@@ -53,6 +54,16 @@ namespace VDAAssistant.Tests
             process = CheckRemote("127.0.0.2");
             Assert.True(process.RemoteErrorFlag);
             Assert.Contains("exit code 1", process.Message);
+            Assert.Empty(process.FinishedCheckSteps);
+        }
+
+        [Fact]
+        public void CancelStopsTheRemoteRun()
+        {
+            RegistrationCheckProcess process = CheckRemote("localhost", true);
+            Assert.True(process.RemoteCancelFlag);
+            Assert.Equal(CheckStatus.Cancel, process.Result);
+            Assert.Equal(1, process.FinishCheckStepsCount);
             Assert.Empty(process.FinishedCheckSteps);
         }
 
