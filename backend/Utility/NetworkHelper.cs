@@ -47,9 +47,10 @@ namespace VDAAssistant.Backend.Utility
             {
                 return ResourceHelper.TranslateMessage("Input_NoName");
             }
-            if (CheckMachineFormat().Length > 0)
+            string formatError = CheckMachineFormat();
+            if (formatError.Length > 0)
             {
-                return CheckMachineFormat();
+                return formatError;
             }
             if (string.IsNullOrEmpty(Variable.RemoteUserName))
             {
