@@ -118,6 +118,7 @@ namespace VDAAssistant.UI.ViewModels
         /// <param name="param">The type is Object</param>
         private void ExitConfig(object param)
         {
+            object configurationPage = _window.currentFrame;
             // When coming from the welcome page, a new welcome page is built. Otherwise the
             // earlier page instance is reused, so a check page keeps its state.
             if (_window.earlyFrame.GetType() == typeof(WelcomePage))
@@ -128,9 +129,9 @@ namespace VDAAssistant.UI.ViewModels
             {
                 _window.currentFrame = _window.earlyFrame;
             }
-            // Stores this view model as the earlier frame, matching how the other pages record
+            // Stores the settings page as the earlier frame, matching how the other pages record
             // where they came from.
-            _window.earlyFrame = this;
+            _window.earlyFrame = configurationPage;
             // The configure button is enabled again when leaving this page.
             _window.PART_CONFIGURE.IsEnabled = true;
             _window.showFrame.Navigate(_window.currentFrame);
