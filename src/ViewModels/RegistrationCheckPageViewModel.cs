@@ -127,8 +127,8 @@ namespace VDAAssistant.UI.ViewModels
         /// <param name="parameter">The type is Object</param>
         private void BackCheck(object parameter)
         {
+            _window.earlyFrame = _window.currentFrame;
             _window.currentFrame = new WelcomePage(_window);
-            _window.earlyFrame = this;
             _window.showFrame.Navigate(_window.currentFrame);
         }
 
