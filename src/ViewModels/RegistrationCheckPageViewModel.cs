@@ -53,9 +53,9 @@ namespace VDAAssistant.UI.ViewModels
             ShowOverallPanel = false;
             CheckResult = CheckStatus.Success;
             FinishedStepCount = 0;
-            // TotalSteps starts at 1, and StartCheck only adds to it, so the step counts are added
+            // TotalSteps starts at 0, and StartCheck only adds to it, so the step counts are added
             // on top of this base.
-            TotalSteps = 1;
+            TotalSteps = 0;
             CurrentCheckStep = new CheckStepViewModel();
             VDARegistrationCheckSteps = new ObservableCollection<CheckStepViewModel>();
             SessionLaunchCheckSteps = new ObservableCollection<CheckStepViewModel>();
@@ -105,7 +105,7 @@ namespace VDAAssistant.UI.ViewModels
             {
                 IsLocalCheck = true;
                 // Example: with upload enabled and a local process reporting 10 steps, TotalSteps
-                // becomes 1 + 1 + 10 = 12.
+                // becomes 1 + 10 = 11.
                 TotalSteps += mrc.TotalCheckSteps;
                 mrc.StartCheck();
             }
