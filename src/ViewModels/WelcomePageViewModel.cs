@@ -199,9 +199,9 @@ namespace VDAAssistant.UI.ViewModels
             set
             {
                 isRemoteCheck = value;
-                // Local and remote modes are exclusive. Only this property raises a change event,
-                // so a view bound to IsLocalCheck is not told about the change.
-                isLocalCheck = !value;
+                // Local and remote modes are exclusive. IsLocalCheck's setter tells its view and
+                // starts or stops the polling timer.
+                IsLocalCheck = !value;
                 Variable.RemoteCheckEnabled = value;
                 Variable.LocalCheckEnabled = !value;
                 RaisePropertyChanged("IsRemoteCheck");
