@@ -34,7 +34,7 @@ namespace VDAAssistant.UI.ViewModels
         private bool isCancelCheckEnabled;
         private string verifiedStepsSummary;
         private string progressBarMessage;
-        private ICheckProcess mrc;
+        private ICheckProcess checkProcess;
         private DateTime lastScanDateTime;
         private MetroMainWindow _window = null; 
         private readonly DispatcherTimer _timer = new DispatcherTimer();
@@ -93,7 +93,7 @@ namespace VDAAssistant.UI.ViewModels
             SessionLaunchCheckSteps.Clear();
             FinishedCheckSteps.Clear();
             FinishedStepCount = 0;
-            mrc = new RegistrationCheckProcess();
+            checkProcess = new RegistrationCheckProcess();
             // Uploading the log is counted as one extra step, so the progress bar only reaches the
             // end after the upload.
             if (Variable.UploadCISEnabled)
@@ -106,15 +106,15 @@ namespace VDAAssistant.UI.ViewModels
                 IsLocalCheck = true;
                 // Example: with upload enabled and a local process reporting 10 steps, TotalSteps
                 // becomes 1 + 10 = 11.
-                TotalSteps += mrc.TotalCheckSteps;
-                mrc.StartCheck();
+                TotalSteps += checkProcess.TotalCheckSteps;
+                checkProcess.StartCheck();
             }
             else
             {
                 IsLocalCheck = false;
                 // Remote runs take their step count from RemoteRunHelper, not from the process.
                 TotalSteps += Backend.Remote.RemoteRunHelper.StepCount;
-                mrc.StartRemoteCheck();
+                checkProcess.StartRemoteCheck();
             }
             // The timer starts only after the process has been started, so the first tick already
             // sees a live process.
@@ -141,39 +141,39 @@ namespace VDAAssistant.UI.ViewModels
         {
             // All reads of the process state happen under its PropertyLock, so one tick sees a
             // consistent snapshot while the check runs on another thread.
-            lock (mrc.PropertyLock)
+            lock (checkProcess.PropertyLock)
             {
                 if (Variable.RemoteCheckEnabled)
                 {
                     // In remote mode, IsLocalCheck turns true only once every remote step has
                     // finished.
-                    IsLocalCheck = mrc.FinishCheckStepsCount == Backend.Remote.RemoteRunHelper.StepCount;
+                    IsLocalCheck = checkProcess.FinishCheckStepsCount == Backend.Remote.RemoteRunHelper.StepCount;
                 }
-                FinishedStepCount = mrc.FinishCheckStepsCount;
+                FinishedStepCount = checkProcess.FinishCheckStepsCount;
                 if (Variable.RemoteCheckEnabled)
                 {
-                    ProgressBarMessage = mrc.CurrentProgressBarMessage;
+                    ProgressBarMessage = checkProcess.CurrentProgressBarMessage;
                 }
                 // Step lists are only synced once the process reports a current step, so an early
                 // tick before any step starts leaves the lists empty.
-                if (mrc.CurrentCheckStep != null)
+                if (checkProcess.CurrentCheckStep != null)
                 {
-                    CurrentCheckStep.SetStepName(mrc.CurrentCheckStep.StepNumber, mrc.CurrentCheckStep.Name);
-                    CurrentCheckStep.IsFinished = mrc.CurrentCheckStep.IsFinished;
-                    CurrentCheckStep.Result = mrc.CurrentCheckStep.Result;
+                    CurrentCheckStep.SetStepName(checkProcess.CurrentCheckStep.StepNumber, checkProcess.CurrentCheckStep.Name);
+                    CurrentCheckStep.IsFinished = checkProcess.CurrentCheckStep.IsFinished;
+                    CurrentCheckStep.Result = checkProcess.CurrentCheckStep.Result;
                     UpdateCurrentCheckingSteps();
                     UpdateFinishedCheckSteps();
                 }
 
                 // A remote run keeps polling until every remote step is counted, unless it hit an
                 // error or was cancelled. This holds even when IsFinished is already set.
-                if (Variable.RemoteCheckEnabled && !mrc.RemoteErrorFlag && !mrc.RemoteCancelFlag && (mrc.FinishCheckStepsCount < Backend.Remote.RemoteRunHelper.StepCount))
+                if (Variable.RemoteCheckEnabled && !checkProcess.RemoteErrorFlag && !checkProcess.RemoteCancelFlag && (checkProcess.FinishCheckStepsCount < Backend.Remote.RemoteRunHelper.StepCount))
                 {
                     return;
                 }
 
                 // Finishing work runs once, because the timer is stopped inside this block.
-                if (mrc.IsFinished)
+                if (checkProcess.IsFinished)
                 {
                     if (Variable.UploadCISEnabled)
                     {
@@ -187,7 +187,7 @@ namespace VDAAssistant.UI.ViewModels
                     File.Delete(Constant.UploadCISLogPath);
                     _timer.Stop();
                     IsStartCheckEnabled = true;
-                    CheckResult = mrc.Result;
+                    CheckResult = checkProcess.Result;
                     // A background thread waits 800 ms before showing the summary panel, so the
                     // last progress update can be seen first. It writes bound properties from off
                     // the UI thread.
@@ -201,9 +201,9 @@ namespace VDAAssistant.UI.ViewModels
                             // cancel title instead.
                             if (CheckResult != CheckStatus.Cancel && FinishedStepCount > 0)
                             {
-                                if (mrc.FailureCheckStepsCount > 0)
+                                if (checkProcess.FailureCheckStepsCount > 0)
                                 {
-                                    VerifiedStepsSummary = String.Format(Resources.Default_Failure_Steps_Title, mrc.FailureCheckStepsCount);
+                                    VerifiedStepsSummary = String.Format(Resources.Default_Failure_Steps_Title, checkProcess.FailureCheckStepsCount);
                                 }
                             }
                             else
@@ -214,11 +214,11 @@ namespace VDAAssistant.UI.ViewModels
                             // remote error message.
                             if (Variable.RemoteCheckEnabled)
                             {
-                                if (mrc.RemoteErrorFlag)
+                                if (checkProcess.RemoteErrorFlag)
                                 {
-                                    VerifiedStepsSummary = mrc.Message;
+                                    VerifiedStepsSummary = checkProcess.Message;
                                 }
-                                if (mrc.RemoteCancelFlag)
+                                if (checkProcess.RemoteCancelFlag)
                                 {
                                     VerifiedStepsSummary = Resources.Default_Cancel_Steps_Title;
                                 }
@@ -243,12 +243,12 @@ namespace VDAAssistant.UI.ViewModels
         {
             // Cancelling only sets a flag under the lock. The process has to notice it, and
             // timer_Tick picks up the outcome.
-            if (mrc != null)
+            if (checkProcess != null)
             {
                 IsCancelCheckEnabled = false;
-                lock (mrc.PropertyLock)
+                lock (checkProcess.PropertyLock)
                 {
-                    mrc.CancelFlag = true;
+                    checkProcess.CancelFlag = true;
                 }
             }
         }
@@ -290,56 +290,56 @@ namespace VDAAssistant.UI.ViewModels
             // Only the last UI row is refreshed, because earlier steps are taken to be final once
             // a later one exists. New steps from the process are then added in order. The lists
             // only grow, since rows are never removed here.
-            if (this.VDARegistrationCheckSteps.Count <= mrc.VDARegistrationCheckSteps.Count && mrc.VDARegistrationCheckSteps.Count > 0)
+            if (this.VDARegistrationCheckSteps.Count <= checkProcess.VDARegistrationCheckSteps.Count && checkProcess.VDARegistrationCheckSteps.Count > 0)
             {
                 if (this.VDARegistrationCheckSteps.Count > 0)
                 {
                     var regUiStep = this.VDARegistrationCheckSteps[this.VDARegistrationCheckSteps.Count - 1];
-                    ICheckStep regMrcStep = mrc.VDARegistrationCheckSteps[this.VDARegistrationCheckSteps.Count - 1];
-                    regUiStep.IsFinished = regMrcStep.IsFinished;
-                    regUiStep.Result = regMrcStep.Result;
+                    ICheckStep regProcessStep = checkProcess.VDARegistrationCheckSteps[this.VDARegistrationCheckSteps.Count - 1];
+                    regUiStep.IsFinished = regProcessStep.IsFinished;
+                    regUiStep.Result = regProcessStep.Result;
                     // Steps that end in a warning or a failure are expanded so that their message
                     // shows.
-                    regUiStep.IsExpand = regMrcStep.Result.Equals(CheckStatus.Warning) || regMrcStep.Result.Equals(CheckStatus.Failed);
-                    regUiStep.StepMessage = regMrcStep.Message;
+                    regUiStep.IsExpand = regProcessStep.Result.Equals(CheckStatus.Warning) || regProcessStep.Result.Equals(CheckStatus.Failed);
+                    regUiStep.StepMessage = regProcessStep.Message;
                 }
                 // Example: with 3 UI rows and 5 process steps, this adds process steps 3 and 4.
-                for (int i = this.VDARegistrationCheckSteps.Count, j = 0; j < mrc.VDARegistrationCheckSteps.Count - i; j++)
+                for (int i = this.VDARegistrationCheckSteps.Count, j = 0; j < checkProcess.VDARegistrationCheckSteps.Count - i; j++)
                 {
                     var checkStepModel = new CheckStepViewModel();
-                    ICheckStep mc = mrc.VDARegistrationCheckSteps[i + j];
-                    checkStepModel.SetStepName(mc.StepNumber, mc.Name);
-                    checkStepModel.StepDescription = mc.Description;
-                    checkStepModel.IsFinished = mc.IsFinished;
-                    checkStepModel.Result = mc.Result;
-                    checkStepModel.IsExpand = mc.Result.Equals(CheckStatus.Warning) || mc.Result.Equals(CheckStatus.Failed);
-                    checkStepModel.StepMessage = mc.Message;
+                    ICheckStep processStep = checkProcess.VDARegistrationCheckSteps[i + j];
+                    checkStepModel.SetStepName(processStep.StepNumber, processStep.Name);
+                    checkStepModel.StepDescription = processStep.Description;
+                    checkStepModel.IsFinished = processStep.IsFinished;
+                    checkStepModel.Result = processStep.Result;
+                    checkStepModel.IsExpand = processStep.Result.Equals(CheckStatus.Warning) || processStep.Result.Equals(CheckStatus.Failed);
+                    checkStepModel.StepMessage = processStep.Message;
                     this.VDARegistrationCheckSteps.Add(checkStepModel);
                 }
             }
 
             // Works the same way as the registration list above.
-            if (this.SessionLaunchCheckSteps.Count <= mrc.SessionLaunchCheckSteps.Count && mrc.SessionLaunchCheckSteps.Count > 0)
+            if (this.SessionLaunchCheckSteps.Count <= checkProcess.SessionLaunchCheckSteps.Count && checkProcess.SessionLaunchCheckSteps.Count > 0)
             {
                 if (this.SessionLaunchCheckSteps.Count > 0)
                 {
                     var sessionUiStep = this.SessionLaunchCheckSteps[this.SessionLaunchCheckSteps.Count - 1];
-                    ICheckStep sessionMrcStep = mrc.SessionLaunchCheckSteps[this.SessionLaunchCheckSteps.Count - 1];
-                    sessionUiStep.IsFinished = sessionMrcStep.IsFinished;
-                    sessionUiStep.Result = sessionMrcStep.Result;
-                    sessionUiStep.IsExpand = sessionMrcStep.Result.Equals(CheckStatus.Warning) || sessionMrcStep.Result.Equals(CheckStatus.Failed);
-                    sessionUiStep.StepMessage = sessionMrcStep.Message;
+                    ICheckStep sessionProcessStep = checkProcess.SessionLaunchCheckSteps[this.SessionLaunchCheckSteps.Count - 1];
+                    sessionUiStep.IsFinished = sessionProcessStep.IsFinished;
+                    sessionUiStep.Result = sessionProcessStep.Result;
+                    sessionUiStep.IsExpand = sessionProcessStep.Result.Equals(CheckStatus.Warning) || sessionProcessStep.Result.Equals(CheckStatus.Failed);
+                    sessionUiStep.StepMessage = sessionProcessStep.Message;
                 }
-                for (int i = this.SessionLaunchCheckSteps.Count, j = 0; j < mrc.SessionLaunchCheckSteps.Count - i; j++)
+                for (int i = this.SessionLaunchCheckSteps.Count, j = 0; j < checkProcess.SessionLaunchCheckSteps.Count - i; j++)
                 {
                     var checkStepModel = new CheckStepViewModel();
-                    ICheckStep mc = mrc.SessionLaunchCheckSteps[i + j];
-                    checkStepModel.SetStepName(mc.StepNumber, mc.Name);
-                    checkStepModel.StepDescription = mc.Description;
-                    checkStepModel.IsFinished = mc.IsFinished;
-                    checkStepModel.Result = mc.Result;
-                    checkStepModel.IsExpand = mc.Result.Equals(CheckStatus.Warning) || mc.Result.Equals(CheckStatus.Failed);
-                    checkStepModel.StepMessage = mc.Message;
+                    ICheckStep processStep = checkProcess.SessionLaunchCheckSteps[i + j];
+                    checkStepModel.SetStepName(processStep.StepNumber, processStep.Name);
+                    checkStepModel.StepDescription = processStep.Description;
+                    checkStepModel.IsFinished = processStep.IsFinished;
+                    checkStepModel.Result = processStep.Result;
+                    checkStepModel.IsExpand = processStep.Result.Equals(CheckStatus.Warning) || processStep.Result.Equals(CheckStatus.Failed);
+                    checkStepModel.StepMessage = processStep.Message;
                     this.SessionLaunchCheckSteps.Add(checkStepModel);
                 }
             }
@@ -351,18 +351,18 @@ namespace VDAAssistant.UI.ViewModels
         private void UpdateFinishedCheckSteps()
         {
             // Finished steps only get new rows added. Rows already shown are not refreshed.
-            if (this.FinishedCheckSteps.Count < mrc.FinishedCheckSteps.Count)
+            if (this.FinishedCheckSteps.Count < checkProcess.FinishedCheckSteps.Count)
             {
-                for (int i = this.FinishedCheckSteps.Count, j = 0; j < mrc.FinishedCheckSteps.Count - i; j++)
+                for (int i = this.FinishedCheckSteps.Count, j = 0; j < checkProcess.FinishedCheckSteps.Count - i; j++)
                 {
                     var checkStepModel = new CheckStepViewModel();
-                    ICheckStep mc = mrc.FinishedCheckSteps[i + j];
-                    checkStepModel.SetStepName(mc.StepNumber, mc.Name);
-                    checkStepModel.StepDescription = mc.Description;
-                    checkStepModel.IsFinished = mc.IsFinished;
-                    checkStepModel.Result = mc.Result;
-                    checkStepModel.IsExpand = mc.Result.Equals(CheckStatus.Warning) || mc.Result.Equals(CheckStatus.Failed);
-                    checkStepModel.StepMessage = mc.Message;
+                    ICheckStep processStep = checkProcess.FinishedCheckSteps[i + j];
+                    checkStepModel.SetStepName(processStep.StepNumber, processStep.Name);
+                    checkStepModel.StepDescription = processStep.Description;
+                    checkStepModel.IsFinished = processStep.IsFinished;
+                    checkStepModel.Result = processStep.Result;
+                    checkStepModel.IsExpand = processStep.Result.Equals(CheckStatus.Warning) || processStep.Result.Equals(CheckStatus.Failed);
+                    checkStepModel.StepMessage = processStep.Message;
                     this.FinishedCheckSteps.Add(checkStepModel);
                 }
             }
