@@ -21,7 +21,7 @@ namespace VDAAssistant.UI.ViewModels
     public class SettingUpdatePageViewModel : BaseViewModel
     {
         #region Fields
-        private IVersion vc;
+        private IVersion versionCheck;
         private MetroMainWindow _window;
         private string versionMessage;
         private string logFolderPath;
@@ -74,8 +74,8 @@ namespace VDAAssistant.UI.ViewModels
                 // These properties are set from the worker thread.
                 ShowVersionCheckButton = false;
                 ShowVersionCheckingText = true;
-                vc = new VersionHelper();
-                vc.Check();
+                versionCheck = new VersionHelper();
+                versionCheck.Check();
             })).Start();
             _timer.Start();
         }
@@ -144,13 +144,14 @@ namespace VDAAssistant.UI.ViewModels
         /// <param name="e">The type is EventArgs</param>
         private void timer_Tick(object sender, EventArgs e)
         {
-            // vc is set on the worker thread, so early ticks can see null and simply wait.
-            if (vc != null && vc.IsFinished)
+            // versionCheck is set on the worker thread, so early ticks can see null and simply
+            // wait.
+            if (versionCheck != null && versionCheck.IsFinished)
             {
                 ShowVersionCheckingText = false;
                 // Result true means no update is needed. The two texts are always opposites once
                 // the check is done.
-                ShowNoNeedUpdateText = vc.Result;
+                ShowNoNeedUpdateText = versionCheck.Result;
                 ShowNeedUpdateText = !ShowNoNeedUpdateText;
                 _timer.Stop();
             }
