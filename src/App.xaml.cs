@@ -24,8 +24,8 @@ namespace VDAAssistant.UI
             }
             else
             {
-                ICommandLine inputCheck = new CommandLineHandler();
-                inputCheck.Process(e.Args);
+                ICommandLine commandLine = new CommandLineHandler();
+                commandLine.Process(e.Args);
                 Shutdown();
             }
         }
