@@ -21,7 +21,7 @@ namespace VDAAssistant.UI.ViewModels
         private Action<string> mSetPasswordBox;
         #endregion
 
-        #region Properties
+        #region Fields
         private bool isUploadLogEnabled;
         private bool isUploadLogDisabled;
         private bool isSettingVisible;
@@ -142,7 +142,7 @@ namespace VDAAssistant.UI.ViewModels
         }
         #endregion
 
-        #region Event and Delegate
+        #region Properties
         public bool IsUploadLogEnabled
         {
             get
