@@ -13,7 +13,7 @@ namespace VDAAssistant.UI.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The Ok image is the fallback for any status that has no case below.
-            Uri imgSource = new Uri(@"pack://application:,,,/Images/Result/check.png"); ;
+            Uri imgSource = new Uri(@"pack://application:,,,/Images/Result/check.png");
             // The cast unboxes, so value must be a boxed CheckStatus, and HasValue is then always
             // true.
             CheckStatus? status = (CheckStatus)value;
